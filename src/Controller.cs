@@ -1,0 +1,305 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Controller : MonoBehaviour
+{
+    //Prefabs
+   public GameObject neuronPrefab; 
+    public GameObject musclePrefab;
+
+    //Variables
+    public int DataSize = 1000;
+    public float DataCounter;
+    public float LifeTime = 900;
+    private bool Evoling = true;
+ 
+    public Creature fittest;
+
+    public int CyclesStop;
+    public int CurrentCycle;
+    private float DataDividen = 1;
+
+    //Lists
+    private Creature[] SecondCreature;
+    private Creature[] CreatureList;
+    private float[] FitnessList;
+    public List<Vector3> FitnessOverTime = new List<Vector3>();
+    public  List<Creature[]> CreaturesOverTime = new List<Creature[]>() ;
+    //Heapsort
+
+    private int heapSize;
+    //Camera
+    public Camera Cam;
+    private Vector3 CreatureCamera;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        CreatureCamera = Cam.transform.position;
+        SecondCreature = new Creature[DataSize];
+        FitnessList = new float[DataSize];
+        CreatureList = new Creature[DataSize];
+        CreateFirstGeneration();
+        
+
+
+    }
+    public void EvolveActive()
+    {
+        if (Evoling)
+        {
+            Evolve();
+        }
+        else
+        {
+            KillAndEvolve();
+        }
+       
+    }
+
+    public void DisplayCreature(Creature C)
+    {
+        Cam.transform.position = Vector3.Lerp(Cam.transform.position,new Vector3(C.FindCreatureLocation(C.Neurons.ToArray()).x, Cam.transform.position.y,Cam.transform.position.z),0.25f);
+    }
+    public void KillAndEvolve()
+    {
+        CurrentCycle++;
+        DataCounter = 0;
+        Evoling = true;
+        CheckOrder();
+        CreaturesOverTime.Add(new Creature[] { SecondCreature[0].Copy(), SecondCreature[Mathf.FloorToInt(SecondCreature.Length / 2)].Copy(), SecondCreature[SecondCreature.Length - 1] } );
+        FitnessOverTime.Add(new Vector3(Mathf.Round(FitnessList[0]*100)/100, Mathf.Round(FindMean(FitnessList) * 100)/100, Mathf.Round(FitnessList[FitnessList.Length - 1] * 100)/100));
+        FitnessList = new float[DataSize];
+        CreatureList = new Creature[DataSize];
+
+
+
+        for (int i = SecondCreature.Length - 1; i > SecondCreature.Length / 2; i--)
+        {
+            
+            
+            SecondCreature[i-SecondCreature.Length / 2] = SecondCreature[i].Copy();
+            
+            
+            
+
+            
+            
+            switch (Random.Range(1, 4))
+            {
+                case 1:
+                    SecondCreature[i-SecondCreature.Length / 2].EvolveNeuron();
+                    break;
+
+                case 2:
+                    SecondCreature[i-SecondCreature.Length / 2].MutateRigidness();
+                    break;
+
+                case 3:
+                    SecondCreature[i-SecondCreature.Length / 2].MutateNeurons();
+
+                    break;
+
+                default:
+                    break;
+            }
+        }
+        for (int i = 0; i < SecondCreature.Length; i++)
+        {
+            CreatureList[i] = SecondCreature[i].Copy();
+        }
+    }
+    public void CheckOrder()
+    {
+        bool check = true;
+        //Check through Fitness list
+        for (int i = 0; i < FitnessList.Length - 1; i++)
+        {
+            //If the current index is bigger than the next it is not in order
+            if (FitnessList[i] > FitnessList[i + 1])
+            {
+                check = false;
+            }
+        }
+        //if it is not sorted preform a heapsort
+        if (!check)
+        {
+            FitnessList = PerformHeapSort(FitnessList);
+            CheckOrder();
+        }
+    }
+    public float FindMean(float[] f)
+    {
+        //Get mean value of the list
+        float newFloat = 0;
+        float number;
+
+        foreach (float count in f)
+        {
+            number = count;
+            newFloat += number;
+        }
+        return newFloat / f.Length;
+    }
+    public void CreateFirstGeneration()
+    {
+        //Loop and create Creatures
+        for (int i = 0; i < CreatureList.Length; i++)
+         {
+             CreatureList[i] = new Creature();
+         }
+        CopyElements();
+    }
+    public void CopyElements()
+    {
+       //Create two of the same generation
+        for (int i = 0; i < CreatureList.Length; i++)
+        {
+            SecondCreature[i] = CreatureList[i].Copy();
+        }
+    }
+    public Creature FindFittest()
+    {
+        //Find most fit from the second generation
+        Creature newCreature = new Creature();
+        float currentT = FitnessList[0];
+        for (int i = 0; i < FitnessList.Length; i++)
+        {
+            if (FitnessList[i] > currentT)
+            {
+                newCreature = SecondCreature[i].Copy();
+                currentT = FitnessList[i];
+            }
+        }
+        return newCreature;
+       
+
+    }
+    public void Evolve()
+    {
+        //While there is data left in the run
+        if (DataCounter < DataSize)
+        {
+            for (int H = 0; H < DataDividen; H++)
+            {
+                for (float x = 0; x < LifeTime; x++)
+                {
+                    CreatureList[(int)DataCounter].UpdateCreature();
+                }
+                FitnessList[(int)DataCounter] = CreatureList[(int)DataCounter].Fitness/5;
+                DataCounter++;
+            }
+
+            }
+        else
+        {
+            //Set eveloring to false and end
+            Evoling = false;
+            DataCounter = 0;
+        }
+
+    }
+    public void CreateObjects(Creature Crea)
+    {
+        //Create objects to be used in generation
+        for (int i = 0; i < Crea.Neurons.Count; i++)
+        {
+
+            Crea.NeuronObjects.Add(Instantiate(neuronPrefab) as GameObject);
+        }
+        for (int i = 0; i < Crea.Muscles.Count; i++)
+        {
+            
+            Crea.MuscleObjects.Add(Instantiate(musclePrefab) as GameObject);
+        }
+    }
+    public void DeleteObjects(Creature Crea)
+    {
+        //Move camera back to first creature position
+        Cam.transform.position = CreatureCamera;
+        //Destroy Neurons
+        int n = Crea.Neurons.Count - 1;
+        int x;
+        for (x = n; x > -1; x--)
+        {
+            Destroy(Crea.NeuronObjects[x]);
+            
+        }
+        Crea.NeuronObjects.Clear();
+
+        //Destroy Muscles
+        n = Crea.Muscles.Count- 1;
+        for (int x2 = n; x2 > -1; x2--)
+        {
+            Destroy(Crea.MuscleObjects[x2]);
+        }
+        Crea.MuscleObjects.Clear();
+
+
+    }
+    #region HEAPSORT
+
+  private void BuildHeap(float[] arr)
+    {
+        heapSize = arr.Length - 1;
+
+        for(int i = heapSize/2 ;i >= 0; i--)
+        {
+            Heapify(arr, i);
+        }
+    }
+
+    private void Swap(float[] arr, int x, int y)
+    {
+        //Swap fitness and creature of same indexes
+        var tmp = arr[x];
+        arr[x] = arr[y];
+        arr[y] = tmp;
+
+        Creature newCreature = SecondCreature[x].Copy();
+        SecondCreature[x] = SecondCreature[y].Copy();
+        SecondCreature[y] = newCreature.Copy();
+    }
+
+    private void Heapify(float[] arr, int index)
+    {
+        //Heapify using fitness values
+        int leftChild = 2* index;
+        int rightChild = 2* index + 1;
+
+        //Start at beginning
+        int currentLargest = index;
+
+        if(leftChild <= heapSize && arr[leftChild] > arr[index])
+        {
+            currentLargest = leftChild;
+        }
+
+        if(rightChild <= heapSize && arr[rightChild] > arr[currentLargest])
+        {
+            currentLargest = rightChild;
+        }
+
+        if(currentLargest != index)
+        {
+            Swap(arr, index, currentLargest);
+            Heapify(arr, currentLargest);
+        }
+    }
+
+    public float[] PerformHeapSort(float[] arr)
+    {
+        BuildHeap(arr);
+
+        for(int i = arr.Length-1; i >= 0; i--)
+        {
+            Swap(arr, 0, i);
+            heapSize -= 1;
+            Heapify(arr, 0);
+        }
+
+        return arr;
+    }
+    #endregion
+
+}
