@@ -50,7 +50,6 @@ public class Creature
 
         //Create creature functions
         CreateNeurons();
-        CreateMuscle();
         //Record starting position
         StartingX = Neurons[0].position.x;
 
@@ -72,6 +71,8 @@ public class Creature
         {
             Nr.position.y -= minY;
         }
+        //Connect the neurons where they stand
+        CreateMuscle();
     }
 
     public Creature Copy()
@@ -80,6 +81,7 @@ public class Creature
         //Copy Counters
         newCreature.NeuronCount = NeuronCount;
         newCreature.MuscleCount = MuscleCount;
+        newCreature.InputAmount = InputAmount;
         newCreature.StartingX = StartingX;
         //Create and fill lists
         newCreature.Neurons = new List<Neuron>();
