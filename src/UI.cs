@@ -87,7 +87,7 @@ public class UI : MonoBehaviour
             C.EvolveActive();
             Active = true;
         }
-        if(!MakeMultipleGen && C.DataCounter != 0)
+        else if(!MakeMultipleGen && C.DataCounter != 0)
         {
             C.EvolveActive();
             Active = true;
