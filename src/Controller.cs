@@ -11,13 +11,13 @@ public class Controller : MonoBehaviour
     public int DataSize = 1000;
     public float DataCounter;
     public float LifeTime = 900;
-    private bool Evoling = true;
+    private bool Evolving = true;
  
     public Creature fittest;
 
     public int CyclesStop;
     public int CurrentCycle;
-    private float DataDividen = 1;
+    private float DataPerFrame = 1;
 
     //Lists
     private Creature[] SecondCreature;
@@ -46,7 +46,7 @@ public class Controller : MonoBehaviour
     }
     public void EvolveActive()
     {
-        if (Evoling)
+        if (Evolving)
         {
             Evolve();
         }
@@ -65,7 +65,7 @@ public class Controller : MonoBehaviour
     {
         CurrentCycle++;
         DataCounter = 0;
-        Evoling = true;
+        Evolving = true;
         CheckOrder();
         CreaturesOverTime.Add(new Creature[] { SecondCreature[0].Copy(), SecondCreature[Mathf.FloorToInt(SecondCreature.Length / 2)].Copy(), SecondCreature[SecondCreature.Length - 1] } );
         FitnessOverTime.Add(new Vector3(Mathf.Round(FitnessList[0]*100)/100, Mathf.Round(FindMean(FitnessList) * 100)/100, Mathf.Round(FitnessList[FitnessList.Length - 1] * 100)/100));
@@ -180,7 +180,7 @@ public class Controller : MonoBehaviour
         //While there is data left in the run
         if (DataCounter < DataSize)
         {
-            for (int H = 0; H < DataDividen; H++)
+            for (int H = 0; H < DataPerFrame; H++)
             {
                 for (float x = 0; x < LifeTime; x++)
                 {
@@ -194,7 +194,7 @@ public class Controller : MonoBehaviour
         else
         {
             //Set eveloring to false and end
-            Evoling = false;
+            Evolving = false;
             DataCounter = 0;
         }
 

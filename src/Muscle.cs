@@ -18,13 +18,13 @@ public class Muscle
     public Neuron NeuronClass1;
     public Neuron NeuronClass2;
     public float maxRigid = 50;
-    public Muscle( Neuron NeuronClass11, Neuron NeuronClass12)
+    public Muscle( Neuron FirstNeuron, Neuron SecondNeuron)
     {
 
         muscleObject = null;
         ScaleFactor = 1;
-        NeuronClass1 = NeuronClass11;
-        NeuronClass2 = NeuronClass12;
+        NeuronClass1 = FirstNeuron;
+        NeuronClass2 = SecondNeuron;
         BaseLength = Vector3.Distance(NeuronClass1.position, NeuronClass2.position);
         CurrentLength = BaseLength;
         Rigidness = UnityEngine.Random.Range(1, maxRigid);
