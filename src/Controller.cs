@@ -67,7 +67,7 @@ public class Controller : MonoBehaviour
         DataCounter = 0;
         Evolving = true;
         CheckOrder();
-        CreaturesOverTime.Add(new Creature[] { SecondCreature[0].Copy(), SecondCreature[Mathf.FloorToInt(SecondCreature.Length / 2)].Copy(), SecondCreature[SecondCreature.Length - 1] } );
+        CreaturesOverTime.Add(new Creature[] { SecondCreature[0].Copy(), SecondCreature[SecondCreature.Length / 2].Copy(), SecondCreature[SecondCreature.Length - 1] } );
         FitnessOverTime.Add(new Vector3(Mathf.Round(FitnessList[0]*100)/100, Mathf.Round(FindMean(FitnessList) * 100)/100, Mathf.Round(FitnessList[FitnessList.Length - 1] * 100)/100));
         FitnessList = new float[DataSize];
         CreatureList = new Creature[DataSize];
@@ -132,12 +132,10 @@ public class Controller : MonoBehaviour
     {
         //Get mean value of the list
         float newFloat = 0;
-        float number;
 
         foreach (float count in f)
         {
-            number = count;
-            newFloat += number;
+            newFloat += count;
         }
         return newFloat / f.Length;
     }
@@ -205,12 +203,12 @@ public class Controller : MonoBehaviour
         for (int i = 0; i < Crea.Neurons.Count; i++)
         {
 
-            Crea.NeuronObjects.Add(Instantiate(neuronPrefab) as GameObject);
+            Crea.NeuronObjects.Add(Instantiate(neuronPrefab));
         }
         for (int i = 0; i < Crea.Muscles.Count; i++)
         {
             
-            Crea.MuscleObjects.Add(Instantiate(musclePrefab) as GameObject);
+            Crea.MuscleObjects.Add(Instantiate(musclePrefab));
         }
     }
     public void DeleteObjects(Creature Crea)
@@ -219,8 +217,7 @@ public class Controller : MonoBehaviour
         Cam.transform.position = CreatureCamera;
         //Destroy Neurons
         int n = Crea.Neurons.Count - 1;
-        int x;
-        for (x = n; x > -1; x--)
+        for (int x = n; x > -1; x--)
         {
             Destroy(Crea.NeuronObjects[x]);
             
@@ -229,9 +226,9 @@ public class Controller : MonoBehaviour
 
         //Destroy Muscles
         n = Crea.Muscles.Count- 1;
-        for (int x2 = n; x2 > -1; x2--)
+        for (int x = n; x > -1; x--)
         {
-            Destroy(Crea.MuscleObjects[x2]);
+            Destroy(Crea.MuscleObjects[x]);
         }
         Crea.MuscleObjects.Clear();
 

@@ -164,11 +164,11 @@ public class Creature
     public void CreateNeurons()
     {
         //Create the creatures neurons and push apart
-        for(float i = 0; i < NeuronCount; i++)
+        for(int i = 0; i < NeuronCount; i++)
         {
             Neurons.Add(new Neuron(new Vector3(Base.x + UnityEngine.Random.Range(-SpawnLimit, SpawnLimit) , Base.y +UnityEngine.Random.Range(-SpawnLimit,SpawnLimit), Base.z + UnityEngine.Random.Range(-SpawnLimit, SpawnLimit))
             , Ground, InputAmount));
-            Neurons[(int)i].Index = (int)i;
+            Neurons[i].Index = i;
         }
     }
 
@@ -177,18 +177,18 @@ public class Creature
         //Connect the neurons to together with muscles to the right amount needed
         float numberCounter = 0;
         
-        for(float i = 0; i < NeuronCount; i++)
+        for(int i = 0; i < NeuronCount; i++)
         {
 
-            for(float x = i + 1; x < NeuronCount; x++)
+            for(int x = i + 1; x < NeuronCount; x++)
             {
                 //Loop through the count and create a muscle until the max is reached
                 numberCounter++;
                if(numberCounter < MuscleCount)
                 {
-                    Muscles.Add(new Muscle(Neurons[(int)i], Neurons[(int)x]));
-                    Neurons[(int)i].ConnectedMuscles.Add(Muscles[Muscles.Count - 1]);
-                    Neurons[(int)x].ConnectedMuscles.Add(Muscles[Muscles.Count - 1]);
+                    Muscles.Add(new Muscle(Neurons[i], Neurons[x]));
+                    Neurons[i].ConnectedMuscles.Add(Muscles[Muscles.Count - 1]);
+                    Neurons[x].ConnectedMuscles.Add(Muscles[Muscles.Count - 1]);
                     Muscles[Muscles.Count-1].MuscleIndex = Muscles.Count-1;
                 }
 

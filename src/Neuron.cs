@@ -85,12 +85,10 @@ public class Neuron
         //Find average of rigidness
         
         float newFloat = 0;
-        float number;
 
         foreach (float count in InputRigidness)
         {
-            number = count;
-            newFloat += number;
+            newFloat += count;
         }
         return newFloat / InputRigidness.Count / 100;
     }

@@ -37,7 +37,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public static int FloorToInt(float f) => (int)MathF.Floor(f);
         public static float Round(float f) => MathF.Round(f);
         public static float Pow(float f, float p) => MathF.Pow(f, p);
     }
