@@ -20,7 +20,7 @@ public class Controller : MonoBehaviour
     private float DataPerFrame = 1;
 
     //Lists
-    private Creature[] SecondCreature;
+    private Creature[] SecondGeneration;
     private Creature[] CreatureList;
     private float[] FitnessList;
     public List<Vector3> FitnessOverTime = new List<Vector3>();
@@ -36,7 +36,7 @@ public class Controller : MonoBehaviour
     void Start()
     {
         CreatureCamera = Cam.transform.position;
-        SecondCreature = new Creature[DataSize];
+        SecondGeneration = new Creature[DataSize];
         FitnessList = new float[DataSize];
         CreatureList = new Creature[DataSize];
         CreateFirstGeneration();
@@ -67,18 +67,18 @@ public class Controller : MonoBehaviour
         DataCounter = 0;
         Evolving = true;
         CheckOrder();
-        CreaturesOverTime.Add(new Creature[] { SecondCreature[0].Copy(), SecondCreature[SecondCreature.Length / 2].Copy(), SecondCreature[SecondCreature.Length - 1] } );
+        CreaturesOverTime.Add(new Creature[] { SecondGeneration[0].Copy(), SecondGeneration[SecondGeneration.Length / 2].Copy(), SecondGeneration[SecondGeneration.Length - 1] } );
         FitnessOverTime.Add(new Vector3(Mathf.Round(FitnessList[0]*100)/100, Mathf.Round(FindMean(FitnessList) * 100)/100, Mathf.Round(FitnessList[FitnessList.Length - 1] * 100)/100));
         FitnessList = new float[DataSize];
         CreatureList = new Creature[DataSize];
 
 
 
-        for (int i = SecondCreature.Length - 1; i > SecondCreature.Length / 2; i--)
+        for (int i = SecondGeneration.Length - 1; i > SecondGeneration.Length / 2; i--)
         {
             
             
-            SecondCreature[i-SecondCreature.Length / 2] = SecondCreature[i].Copy();
+            SecondGeneration[i-SecondGeneration.Length / 2] = SecondGeneration[i].Copy();
             
             
             
@@ -88,15 +88,15 @@ public class Controller : MonoBehaviour
             switch (Random.Range(1, 4))
             {
                 case 1:
-                    SecondCreature[i-SecondCreature.Length / 2].EvolveNeuron();
+                    SecondGeneration[i-SecondGeneration.Length / 2].EvolveNeuron();
                     break;
 
                 case 2:
-                    SecondCreature[i-SecondCreature.Length / 2].MutateRigidness();
+                    SecondGeneration[i-SecondGeneration.Length / 2].MutateRigidness();
                     break;
 
                 case 3:
-                    SecondCreature[i-SecondCreature.Length / 2].MutateNeurons();
+                    SecondGeneration[i-SecondGeneration.Length / 2].MutateNeurons();
 
                     break;
 
@@ -104,9 +104,9 @@ public class Controller : MonoBehaviour
                     break;
             }
         }
-        for (int i = 0; i < SecondCreature.Length; i++)
+        for (int i = 0; i < SecondGeneration.Length; i++)
         {
-            CreatureList[i] = SecondCreature[i].Copy();
+            CreatureList[i] = SecondGeneration[i].Copy();
         }
     }
     public void CheckOrder()
@@ -153,7 +153,7 @@ public class Controller : MonoBehaviour
        //Create two of the same generation
         for (int i = 0; i < CreatureList.Length; i++)
         {
-            SecondCreature[i] = CreatureList[i].Copy();
+            SecondGeneration[i] = CreatureList[i].Copy();
         }
     }
     public Creature FindFittest()
@@ -165,7 +165,7 @@ public class Controller : MonoBehaviour
         {
             if (FitnessList[i] > currentT)
             {
-                newCreature = SecondCreature[i].Copy();
+                newCreature = SecondGeneration[i].Copy();
                 currentT = FitnessList[i];
             }
         }
@@ -253,9 +253,9 @@ public class Controller : MonoBehaviour
         arr[x] = arr[y];
         arr[y] = tmp;
 
-        Creature newCreature = SecondCreature[x].Copy();
-        SecondCreature[x] = SecondCreature[y].Copy();
-        SecondCreature[y] = newCreature.Copy();
+        Creature newCreature = SecondGeneration[x].Copy();
+        SecondGeneration[x] = SecondGeneration[y].Copy();
+        SecondGeneration[y] = newCreature.Copy();
     }
 
     private void Heapify(float[] arr, int index)
